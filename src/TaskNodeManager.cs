@@ -1,0 +1,67 @@
+using UnityEngine;
+
+public class TaskNodeManager : MonoBehaviour
+{
+
+    public string fileName;
+
+    public TaskNode rootNode;
+
+
+
+    public GameObject TaskPrefab;
+
+    [Header("Other Managers")]
+    public LineManager lineManager;
+
+
+    [Header("UI Feild")]
+    public GameObject parent;
+
+    private void Start()
+    {
+        SaveToFile.init(this);
+    }
+    void Update()
+    {
+        // S saves the tree under rootNode and R reloads positions, both using fileName.
+        if (Input.GetKeyDown(KeyCode.S))
+        {
+            SaveToFile.saveTree(rootNode, fileName);
+        }
+
+        if (Input.GetKeyDown(KeyCode.R))
+        {
+            SaveToFile.loadTree(fileName);
+        }
+
+
+    }
+
+
+
+    /// <summary>
+    /// The new node spawns at its parent's position, already dragging, and is linked to it by a
+    /// line. The parameter hides the rootNode field.
+    /// </summary>
+    public TaskNode addTaskNode(TaskNode rootNode)
+    {
+        Vector3 pos = rootNode.transform.position;
+
+        GameObject newTaskObject = Instantiate(TaskPrefab, pos, default, parent.transform);
+
+        TaskNode newTaskNode = newTaskObject.GetComponent<TaskNode>();
+        newTaskNode.init(this, rootNode);
+
+
+        rootNode.children.Add(newTaskNode);
+
+        lineManager.addLine(newTaskNode.gameObject, rootNode.gameObject);
+
+        return newTaskNode;
+    }
+
+    public void removeTask(TaskNode node)
+    {
+    }
+}
