@@ -56,7 +56,7 @@ public static class SaveSystem
     {
         string folderPath = getFolderPath();
 
-        // GetFiles throws if the Saves folder does not exist yet.
+        Directory.CreateDirectory(folderPath);
         var info = new DirectoryInfo(folderPath);
         var fileInfo = info.GetFiles();
 
@@ -71,9 +71,8 @@ public static class SaveSystem
         var info = new DirectoryInfo(folderPath);
         var fileInfo = info.GetFiles();
         var name = fileInfo[index].Name;
-        // Cuts at the first dot, so "my.tree.txt" gives "my". A name with no dot makes Substring
-        // throw.
-        return name.Substring(0, name.IndexOf('.'));;
+        // The name less its extension, so "my.tree.txt" gives "my.tree".
+        return Path.GetFileNameWithoutExtension(name);
         
     }
 
