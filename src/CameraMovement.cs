@@ -35,18 +35,9 @@ public class CameraMovement : MonoBehaviour
     {
         // Searched every frame so draggers created or destroyed at runtime are included.
         dragables = FindObjectsOfType<UIElementDragger>();
-        if (movable)
-        {
-            if (pcInput)
-            {
-                mouseInput();
-            }
-            TouchInput();
-        }
 
-
-        // movable set here only takes effect next frame. The first moving dragger ends the loop
-        // with movable false.
+        // Checked before moving, so a dragger that moved last frame stops the pan in this one. The
+        // first moving dragger ends the loop with movable false.
         foreach (UIElementDragger dragable in dragables)
         {
             if (dragable.moving)
@@ -58,6 +49,14 @@ public class CameraMovement : MonoBehaviour
             {
                 movable = true;
             }
+        }
+        if (movable)
+        {
+            if (pcInput)
+            {
+                mouseInput();
+            }
+            TouchInput();
         }
     }
 

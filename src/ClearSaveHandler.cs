@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
-/// Wires its Button to onClick, which currently performs no action.
+/// Wires its Button to onClick, which empties the open tree's save file.
 /// </summary>
 public class ClearSaveHandler : MonoBehaviour
 {
@@ -16,5 +16,6 @@ public class ClearSaveHandler : MonoBehaviour
 
     private void onClick()
     {
+        SaveSystem.clearSave(PlayerPrefs.GetString("Tree Name"));
     }
 }

@@ -25,5 +25,6 @@ public class RemoveTaskHandler : MonoBehaviour
     private void onClick()
     {
         task.deleteTask();
+        tc.removeTask(task);
     }
 }

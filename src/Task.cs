@@ -131,11 +131,11 @@ public class Task : MonoBehaviour {
 
     }
     /// <summary>
-    /// Gives each task back its own parent as transform parent; the nearest parentTask must not be
-    /// null or this throws.
+    /// Gives each task back its own parent as transform parent; the root, with no parentTask, keeps
+    /// its place.
     /// </summary>
     public void RemoveParentInChildren() {
-        transform.SetParent(parentTask.transform);
+        if (parentTask != null) transform.SetParent(parentTask.transform);
         for (int i = 0; i < children.Count; i++) {
             children[i].RemoveParentInChildren();
         }
@@ -225,8 +225,8 @@ public class Task : MonoBehaviour {
     //Getters/Setters
     #region Set/Getters
     public void toggleComplete(Toggle t) {
-        // Reads whether the Toggle component is enabled, not whether it is checked.
-        taskComplete = t.enabled;
+        // Reads whether the toggle is checked.
+        taskComplete = t.isOn;
     }   
 
     public bool getTaskStatus() {

@@ -114,15 +114,31 @@ public class TreeController : MonoBehaviour {
 
     public void removeTask(Task task) {
         tasks.Remove(task);
+        // The list closes up, so each index is renewed; a parent stands before its children.
+        for (int n = 0; n < tasks.Count; n++) {
+            tasks[n].i = n;
+            if (tasks[n].parentTask != null) tasks[n].parentIndex = tasks[n].parentTask.i;
+        }
         return;
     }
 
     public void loadSave() {
-        // Clears the list first, so loaded tasks fill it again starting at index 0.
-        tasks.Clear();
         FileStream file;
         BinaryReader reader;
         TreeData data;
+
+        if (!File.Exists(treeFilePath)) {
+            Debug.LogError("No File Found");
+            return;
+        }
+
+        file = File.Open(treeFilePath, FileMode.Open);
+        if (!file.CanRead) { return; }
+        reader = new BinaryReader(file);
+        if (!reader.BaseStream.CanRead) { return; }
+        if (!(reader.BaseStream.Length > 0)) { reader.Close(); return; }
+        // Clears the list first, so loaded tasks fill it again starting at index 0.
+        tasks.Clear();
 
         for( int i = 0; i < rootTask.children.Count; i++) {
             if(rootTask.children[i] != null) {
@@ -134,16 +150,6 @@ public class TreeController : MonoBehaviour {
         // root.
         rootTask.deleteTask();
 
-        if (!File.Exists(treeFilePath)) {
-            Debug.LogError("No File Found");
-            return;
-        }
-
-        file = File.Open(treeFilePath, FileMode.Open);
-        if (!file.CanRead) { return; }
-        reader = new BinaryReader(file);
-        if (!reader.BaseStream.CanRead) { return; }
-        if (!(reader.BaseStream.Length > 0)) { return; }
         data = new TreeData(ref reader);
         byte[] buf = new byte[1024];
         // Records are read in saved order, so every parent index refers to a task already loaded.

@@ -37,4 +37,23 @@ public static class Play
     public static Shown[] All(string name) => Show().Where(s => s.Name == name).ToArray();
 
     public static int Id(string name, int nth = 0) => All(name)[nth].Id;
+
+    /// <summary>From the menu on a fresh data folder: names a new tree, which opens the tree editor.</summary>
+    public static void NewTree(string name)
+    {
+        Open(0);
+        Do("type " + Id("Name") + " " + name);
+    }
+
+    /// <summary>Presses on object id at the screen point over world point (x, y), and releases.</summary>
+    public static void Place(int id, float x, float y) => Do($"press {x + 400} {y + 300} {id}", "release");
+
+    /// <summary>Clicks Add on the nth task shown and places the new task at world point (x, y).</summary>
+    public static int Add(int nth, float x, float y)
+    {
+        Do("click " + Id("Add", nth));
+        int added = All("Task(Clone)").Last().Id;
+        Place(added, x, y);
+        return added;
+    }
 }
