@@ -37,6 +37,8 @@ public static class SaveToFile
     public static void saveTree(TaskNode rootNode, string file)
     {
         mFile = file;
+        // Every save numbers its files from 0.
+        numOfTrees = 0;
 
         saveNodes(rootNode);
 
@@ -110,8 +112,12 @@ public static class SaveToFile
     static void loadNodes(TaskNode root, string path)
     {
         if (loadIndex > numOfTrees) return;
+        // Nodes that saveNodes skips are skipped here too, so each node reads its own file.
+        if (!checkTaskData(root)) return;
 
         TaskNodeData data = loadNodeFromFile(path + "/" + loadIndex + ".pog");
+        // Pre-order, as saveNodes numbers them: this node's file, then each child's branch.
+        loadIndex += 1;
         // A missing or unreadable file ends this branch, and the node keeps its current place.
         if (data == null) return;
 
@@ -122,8 +128,6 @@ public static class SaveToFile
         for (int i = 0; i < root.children.Count; i++)
         {
             loadNodes(root.children[i], path);
-
-            loadIndex += 1;
         }
 
     }

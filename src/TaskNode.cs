@@ -4,6 +4,8 @@ public class TaskNode : MonoBehaviour
 {
     public TaskNodeManager manager;
     public List<TaskNode> children = new List<TaskNode>();
+    // The line to the parent node, which goes with this node.
+    public GameObject line;
    
     string mData;
     int totalIndex;
@@ -44,6 +46,7 @@ public class TaskNode : MonoBehaviour
             children[i].removeTask();
 
         }
+        Destroy(line);
         Destroy(gameObject);
     }
     public string getData() 

@@ -56,12 +56,13 @@ public class TaskNodeManager : MonoBehaviour
 
         rootNode.children.Add(newTaskNode);
 
-        lineManager.addLine(newTaskNode.gameObject, rootNode.gameObject);
+        newTaskNode.line = lineManager.addLine(newTaskNode.gameObject, rootNode.gameObject).gameObject;
 
         return newTaskNode;
     }
 
     public void removeTask(TaskNode node)
     {
+        node.removeTask();
     }
 }

@@ -48,11 +48,11 @@ public static class Play
     /// <summary>Presses on object id at the screen point over world point (x, y), and releases.</summary>
     public static void Place(int id, float x, float y) => Do($"press {x + 400} {y + 300} {id}", "release");
 
-    /// <summary>Clicks Add on the nth task shown and places the new task at world point (x, y).</summary>
-    public static int Add(int nth, float x, float y)
+    /// <summary>Clicks Add on the nth task (or node) shown and places the new one at world point (x, y).</summary>
+    public static int Add(int nth, float x, float y, string copy = "Task(Clone)")
     {
         Do("click " + Id("Add", nth));
-        int added = All("Task(Clone)").Last().Id;
+        int added = All(copy).Last().Id;
         Place(added, x, y);
         return added;
     }
