@@ -161,6 +161,7 @@ public static class Player
         return button;
     }
 
+    /// <summary>A prefab copy saved in the scene, as the tree's root task or the root node: at (0, 200).</summary>
     static GameObject Copy(GameObject prefab, GameObject parent)
     {
         GameObject copy = UnityEngine.Object.Instantiate(prefab, parent.transform);
