@@ -21,7 +21,7 @@ public class NodeTests
     {
         Play.Open(2);
         Play.Do("click " + Play.Id("Add"), "move 500 400");
-        Assert.Equal((100f, 100f), (Play.All("Node(Clone)")[0].X, Play.All("Node(Clone)")[0].Y));
+        Assert.Equal(new[] { (0f, 200f), (100f, 100f) }, Nodes());
         Play.Do("press 500 400 " + Play.Id("Node(Clone)"), "release", "move 0 0");
         Play.Add(0, -100, 100, "Node(Clone)");
         Play.Add(1, 100, 0, "Node(Clone)");

@@ -98,8 +98,8 @@ public class TreeTests
     {
         Play.NewTree("t7");
         Play.Do("press 400 500 " + Play.Id("Task"), "move 500 500", "release", "move 600 600");
-        Assert.Equal((100f, 200f), (Play.All("Task")[0].X, Play.All("Task")[0].Y));
-        Assert.Equal((0f, 0f), (Play.All("Main Camera")[0].X, Play.All("Main Camera")[0].Y));
+        Assert.Equal(new[] { (100f, 200f) }, Positions("Task"));
+        Assert.Equal(new[] { (0f, 0f) }, Positions("Main Camera"));
     }
 
     [Fact]

@@ -20,8 +20,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
-            GameObject copy = Engine.Copy(original as GameObject);
-            copy.transform.SetParent(parent, false);
+            GameObject copy = Instantiate(original as GameObject, parent);
             copy.transform.position = position;
             copy.transform.rotation = rotation;
             return copy as T;
