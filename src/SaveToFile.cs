@@ -105,6 +105,8 @@ public static class SaveToFile
     public static void loadTree(string folder)
     {
         loadIndex = 0;
+        // With no save yet in this run, as after a restart, the saved files are counted.
+        if (numOfTrees == 0 && Directory.Exists(smPath + folder)) numOfTrees = Directory.GetFiles(smPath + folder).Length;
         // load root node;
         loadNodes(mtnm.rootNode, smPath + folder);
     }

@@ -100,7 +100,7 @@ public class Task : MonoBehaviour {
 
     /// <summary>
     /// Offsets are restored before position, so the next child added to the root carries on from
-    /// the saved spacing.
+    /// the saved spacing. Like loadTask, its children must already be in tasks.
     /// </summary>
     public Task loadRootTask(TaskData data,List<Task> tasks) {
         Vector3 pos = new Vector3();
@@ -118,6 +118,7 @@ public class Task : MonoBehaviour {
         setRTM(pos);
         setDescription(new string(data.desc));
         setComplete(data.completed);
+        setChildren(tasks, data);
         return GetComponent<Task>();
     }
     #endregion
@@ -192,6 +193,8 @@ public class Task : MonoBehaviour {
             }
         }
         children.Clear();
+        // Only the last child's slot can be handed back to the parent's next child.
+        bool last = parentTask != null && parentTask.children.IndexOf(this) == parentTask.children.Count - 1;
         // Index 0 is the root, which has no parent list to leave.
         if (i != 0) {
             parentTask.children.Remove(this);
@@ -199,7 +202,7 @@ public class Task : MonoBehaviour {
         Destroy(line);
         Destroy(gameObject);
         // Takes back one step of spacing so the parent's next child reuses the freed position.
-        if (parentTask != null) {
+        if (last) {
             parentTask.positionOffset -= parentTask.offsetIncrease;
         }
     }

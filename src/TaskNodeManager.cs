@@ -48,7 +48,7 @@ public class TaskNodeManager : MonoBehaviour
     {
         Vector3 pos = rootNode.transform.position;
 
-        GameObject newTaskObject = Instantiate(TaskPrefab, pos, default, parent.transform);
+        GameObject newTaskObject = Instantiate(TaskPrefab, pos, Quaternion.identity, parent.transform);
 
         TaskNode newTaskNode = newTaskObject.GetComponent<TaskNode>();
         newTaskNode.init(this, rootNode);

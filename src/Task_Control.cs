@@ -133,9 +133,9 @@ public class TreeController : MonoBehaviour {
         }
 
         file = File.Open(treeFilePath, FileMode.Open);
-        if (!file.CanRead) { return; }
+        if (!file.CanRead) { file.Close(); return; }
         reader = new BinaryReader(file);
-        if (!reader.BaseStream.CanRead) { return; }
+        if (!reader.BaseStream.CanRead) { reader.Close(); return; }
         if (!(reader.BaseStream.Length > 0)) { reader.Close(); return; }
         // Clears the list first, so loaded tasks fill it again starting at index 0.
         tasks.Clear();
@@ -180,7 +180,7 @@ public class TreeController : MonoBehaviour {
         temp.setDescription(description);
         temp.setComplete(data.completed);
         // Record 0 is the root and gets no parent or line.
-        if (tasks.Count > 0 && data.i != 0 && temp.parentIndex < tasks.Count) {
+        if (tasks.Count > 0 && data.i != 0 && data.parentIndex < tasks.Count) {
             temp.parentIndex = data.parentIndex;
             temp.parentTask = tasks[temp.parentIndex];
             temp.parentTask.children.Add(temp);

@@ -16,10 +16,11 @@ public class nameNewTree : MonoBehaviour
 
     /// <summary>
     /// The name is stored under "Tree Name" before scene 1 loads. Any save file of that name is
-    /// replaced by an empty one.
+    /// replaced by an empty one. An empty field names no tree and opens nothing.
     /// </summary>
     public void openNewTree(string str)
     {
+        if (str == "") return;
         Debug.Log(treeNumber);
         PlayerPrefs.SetString("Tree Name", str);
         SaveSystem.clearSave(str);

@@ -27,6 +27,10 @@ public class MenuTests
     public void M2_NamingATreeOnAFreshFolderMakesAnEmptySaveAndOpensIt_ContinueOpensToo()
     {
         Play.Open(0);
+        Play.Do("type " + Play.Id("Name"));
+        Assert.Empty(Directory.GetFiles(Play.Dir + "/Saves"));
+        Assert.Empty(Play.All("TreeController"));
+
         Play.Do("type " + Play.Id("Name") + " groceries");
         Assert.Equal("", File.ReadAllText(Play.Dir + "/Saves/groceries.txt"));
         Assert.Single(Play.All("TreeController"));

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -77,6 +78,13 @@ public class NodeTests
 
         Play.Do("click " + Play.Id("Remove", 1), "key S");
         Play.Place(Play.Id("Node(Clone)"), 200, 0);
+        Play.Do("key R");
+        Assert.Equal(new[] { (0f, 200f), (100f, 100f) }, Nodes());
+
+        // A restart clears the run's static state; the saved files stay.
+        typeof(SaveToFile).GetField("numOfTrees", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+        Play.Open(2, Play.Dir);
+        Play.Add(0, -100, 0, "Node(Clone)");
         Play.Do("key R");
         Assert.Equal(new[] { (0f, 200f), (100f, 100f) }, Nodes());
     }

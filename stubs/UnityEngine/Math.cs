@@ -30,6 +30,7 @@ namespace UnityEngine
         /// <summary>Stand-in only: the rotation is kept as its Euler angles.</summary>
         public Vector3 eulerAngles;
         public static Quaternion Euler(Vector3 euler) => new Quaternion { eulerAngles = euler };
+        public static Quaternion identity => Euler(new Vector3());
     }
 
     public static class Mathf
