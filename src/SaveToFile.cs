@@ -70,7 +70,7 @@ public static class SaveToFile
 
         // Children is sized to the child count but every slot stays null, so each file holds one
         // node and write marks each slot absent. Only x and y are kept.
-        TaskNodeData data = new TaskNodeData { mData = node.getData(), mPosition = new[] { node.getPosition().x, (float)node.getPosition().y }, Children =new TaskNodeData[node.children.Count] };
+        TaskNodeData data = new TaskNodeData { mData = node.getData(), mPosition = new[] { node.getPosition().x, node.getPosition().y }, Children =new TaskNodeData[node.children.Count] };
 
         return data;
     }
@@ -134,9 +134,8 @@ public static class SaveToFile
 
     }
 
-    static TaskNodeData loadNodeFromFile(string fileName)
+    static TaskNodeData loadNodeFromFile(string fullFilePath)
     {
-        string fullFilePath = fileName;
         Debug.Log(fullFilePath);
 
         if (File.Exists(fullFilePath))
@@ -289,7 +288,7 @@ public class TaskData
             for (int i = 0; i < numOfChildren; i++)
             {
                 // Children are referenced by their Task's i value, not by object.
-                childrenIndecies[i] = task.children[i].GetComponent<Task>().i;
+                childrenIndecies[i] = task.children[i].i;
             }
         }
         this.i = task.i;

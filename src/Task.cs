@@ -66,7 +66,7 @@ public class Task : MonoBehaviour {
             pos.x = data.position[0];
             pos.y = data.position[1];
             pos.z = data.position[2];
-        gameObject.transform.position = pos;
+        transform.position = pos;
             pos.x = data.offset[0];
             pos.y = data.offset[1];
             pos.z = data.offset[2];
@@ -84,7 +84,7 @@ public class Task : MonoBehaviour {
         parentTask = tasks[parentIndex];
         setLineParent(tasks[parentIndex]);
 
-        return GetComponent<Task>(); ;
+        return this;
     }
    
     public Task loadRootTask(TaskData data) {
@@ -95,7 +95,7 @@ public class Task : MonoBehaviour {
         setRTM(pos);
         setDescription(new string(data.desc));
         setComplete(data.completed);
-        return GetComponent<Task>(); 
+        return this;
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ public class Task : MonoBehaviour {
         setDescription(new string(data.desc));
         setComplete(data.completed);
         setChildren(tasks, data);
-        return GetComponent<Task>();
+        return this;
     }
     #endregion
     //Creater/Deletors
@@ -162,18 +162,18 @@ public class Task : MonoBehaviour {
         setLineChild(t_task);
 
         positionOffset += offsetIncrease;
-        return temp.GetComponent<Task>();
+        return t_task;
     }
 
     public void setLineChild(Task child) {
         // The line is stored on the child, so destroying the child also destroys the line to its
         // parent.
-        child.line = linesTransform.GetComponent<LineManager>().addLine(gameObject.gameObject, child.gameObject).gameObject;
+        child.line = linesTransform.GetComponent<LineManager>().addLine(gameObject, child.gameObject).gameObject;
     }
 
     public void setLineParent(Task parent) {
-        linesTransform = GameObject.FindGameObjectWithTag("Lines").gameObject;
-        line = linesTransform.GetComponent<LineManager>().addLine(parent.gameObject, gameObject.gameObject).gameObject;
+        linesTransform = GameObject.FindGameObjectWithTag("Lines");
+        line = linesTransform.GetComponent<LineManager>().addLine(parent.gameObject, gameObject).gameObject;
     }
     public void setChildren(List<Task> tasks, TaskData data) {
         children.Clear();
@@ -189,7 +189,7 @@ public class Task : MonoBehaviour {
         // Removes the whole subtree depth-first before this task is destroyed.
         for (int i = 0; i < children.Count; i++) {
             if (children[i] != null) {
-                children[i].GetComponent<Task>().deleteChildTask();
+                children[i].deleteChildTask();
             }
         }
         children.Clear();
@@ -214,7 +214,7 @@ public class Task : MonoBehaviour {
         tc.removeTask(this);
         for (int i = 0; i < children.Count; i++) {
             if (children[i] != null) {
-                children[i].GetComponent<Task>().deleteChildTask();
+                children[i].deleteChildTask();
             }
         }
         children.Clear();

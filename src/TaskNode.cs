@@ -62,6 +62,6 @@ public class TaskNode : MonoBehaviour
 
     public Vector2 getPosition()
     {
-        return (Vector2)GetComponent<RectTransform>().position;
+        return GetComponent<RectTransform>().position;
     }
 }

@@ -119,7 +119,6 @@ public class TreeController : MonoBehaviour {
             tasks[n].i = n;
             if (tasks[n].parentTask != null) tasks[n].parentIndex = tasks[n].parentTask.i;
         }
-        return;
     }
 
     public void loadSave() {
@@ -151,7 +150,6 @@ public class TreeController : MonoBehaviour {
         rootTask.deleteTask();
 
         data = new TreeData(ref reader);
-        byte[] buf = new byte[1024];
         // Records are read in saved order, so every parent index refers to a task already loaded.
         for (int i = 0; i < data.numOfTasks - 1; i++) {
             TaskData td = new TaskData(ref reader);
@@ -162,14 +160,12 @@ public class TreeController : MonoBehaviour {
         rootTask.GetComponentInChildren<RemoveTaskHandler>().gameObject.SetActive(false);
         Debug.Log("Save Loaded");
         reader.Close();
-        return;
     }
 
 
     private Task loadTask(TaskData data) {
-        Task temp = rootTask;
-        temp = Instantiate(taskPrefab, parentTransform.transform).GetComponent<Task>();
-        temp.gameObject.transform.position = new Vector3(data.position[0], data.position[1], data.position[2]);
+        Task temp = Instantiate(taskPrefab, parentTransform.transform).GetComponent<Task>();
+        temp.transform.position = new Vector3(data.position[0], data.position[1], data.position[2]);
         temp.positionOffset = new Vector3(data.offset[0], data.offset[1], data.offset[2]);
         temp.offsetIncrease = new Vector3(data.offsetIncrease[0], data.offsetIncrease[1], data.offsetIncrease[2]);
         string description = "";

@@ -27,7 +27,7 @@ public class TreeManager : MonoBehaviour
 
     public void addTreeItem(int index)
     {
-        GameObject newItem = Instantiate(treeItem, this.gameObject.transform);
+        GameObject newItem = Instantiate(treeItem, transform);
         newItem.GetComponentInChildren<treeOnClick>().treeNumber = index;
 
         treeData data = newItem.GetComponentInChildren<treeData>();
