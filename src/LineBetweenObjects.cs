@@ -41,7 +41,7 @@ public class LineBetweenObjects : MonoBehaviour
             rectTransform.sizeDelta = new Vector2(diff.magnitude, 5);
             // Radians to degrees; e.g. diff (10, 10) gives Atan(1) = 0.785, so 45 degrees. A
             // vertical pair divides by zero to infinity, which Atan turns into 90 degrees.
-            rectTransform.rotation = Quaternion.Euler(new Vector3(0, 0, 180 * Mathf.Atan(diff.y / diff.x) / 3.1415926f));
+            rectTransform.rotation = Quaternion.Euler(new Vector3(0, 0, 180 * Mathf.Atan(diff.y / diff.x) / Mathf.PI));
         }
     }
 }

@@ -37,5 +37,6 @@ namespace UnityEngine
     {
         public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
         public static float Atan(float f) => MathF.Atan(f);
+        public const float PI = MathF.PI;
     }
 }
