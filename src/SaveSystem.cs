@@ -64,7 +64,7 @@ public static class SaveSystem
 
     }
 
-    public static string getFolderNameAtIndex(int index)
+    public static string getSaveNameAtIndex(int index)
     {
         string folderPath = getFolderPath();
         

@@ -12,7 +12,7 @@ public static class SaveToFile
     static string smPath;
     static string mFile;         // File containing tasks...
 
-    static int numOfTrees;
+    static int numOfNodes;
     static int loadIndex;
 
     static TaskNodeManager mtnm;
@@ -38,7 +38,7 @@ public static class SaveToFile
     {
         mFile = file;
         // Every save numbers its files from 0.
-        numOfTrees = 0;
+        numOfNodes = 0;
 
         saveNodes(rootNode);
 
@@ -77,12 +77,12 @@ public static class SaveToFile
 
     static void saveNodeToFile(TaskNodeData data)
     {
-        // e.g. tree "A" with numOfTrees 2 gives persistentDataPath/data/A/2.pog.
-        string fullFilePath = smPath + mFile +"/"  + numOfTrees +".pog";
+        // e.g. tree "A" with numOfNodes 2 gives persistentDataPath/data/A/2.pog.
+        string fullFilePath = smPath + mFile +"/"  + numOfNodes +".pog";
 
         // fileIndex takes the number before it is advanced, so it matches the file name.
-        data.fileIndex = numOfTrees;
-        numOfTrees += 1;
+        data.fileIndex = numOfNodes;
+        numOfNodes += 1;
         string folderPath = Path.GetDirectoryName(fullFilePath);
         if (!Directory.Exists(folderPath))
         {
@@ -106,14 +106,14 @@ public static class SaveToFile
     {
         loadIndex = 0;
         // With no save yet in this run, as after a restart, the saved files are counted.
-        if (numOfTrees == 0 && Directory.Exists(smPath + folder)) numOfTrees = Directory.GetFiles(smPath + folder).Length;
+        if (numOfNodes == 0 && Directory.Exists(smPath + folder)) numOfNodes = Directory.GetFiles(smPath + folder).Length;
         // load root node;
         loadNodes(mtnm.rootNode, smPath + folder);
     }
 
     static void loadNodes(TaskNode root, string path)
     {
-        if (loadIndex > numOfTrees) return;
+        if (loadIndex > numOfNodes) return;
         // Nodes that saveNodes skips are skipped here too, so each node reads its own file.
         if (!checkTaskData(root)) return;
 

@@ -42,21 +42,21 @@ public class TaskNodeManager : MonoBehaviour
 
     /// <summary>
     /// The new node spawns at its parent's position, already dragging, and is linked to it by a
-    /// line. The parameter hides the rootNode field.
+    /// line.
     /// </summary>
-    public TaskNode addTaskNode(TaskNode rootNode)
+    public TaskNode addTaskNode(TaskNode parentNode)
     {
-        Vector3 pos = rootNode.transform.position;
+        Vector3 pos = parentNode.transform.position;
 
         GameObject newTaskObject = Instantiate(TaskPrefab, pos, Quaternion.identity, parent.transform);
 
         TaskNode newTaskNode = newTaskObject.GetComponent<TaskNode>();
-        newTaskNode.init(this, rootNode);
+        newTaskNode.init(this, parentNode);
 
 
-        rootNode.children.Add(newTaskNode);
+        parentNode.children.Add(newTaskNode);
 
-        newTaskNode.line = lineManager.addLine(newTaskNode.gameObject, rootNode.gameObject).gameObject;
+        newTaskNode.line = lineManager.addLine(newTaskNode.gameObject, parentNode.gameObject).gameObject;
 
         return newTaskNode;
     }

@@ -12,12 +12,12 @@ public class TreeManager : MonoBehaviour
    
     /// <summary>
     /// One list item per file in the save folder. Each index follows the directory listing order,
-    /// and getFolderNameAtIndex reads that listing again for each item.
+    /// and getSaveNameAtIndex reads that listing again for each item.
     /// </summary>
     void Start()
     {
-        int index = SaveSystem.getNumOfSaves();
-        for (var i = 0; i < index; i++)
+        int numOfSaves = SaveSystem.getNumOfSaves();
+        for (var i = 0; i < numOfSaves; i++)
         {
             addTreeItem(i);
         }
@@ -32,7 +32,7 @@ public class TreeManager : MonoBehaviour
 
         treeData data = newItem.GetComponentInChildren<treeData>();
         data.index = index;
-        data.name = SaveSystem.getFolderNameAtIndex(index);
+        data.name = SaveSystem.getSaveNameAtIndex(index);
         newItem.GetComponentInChildren<Text>().text = data.name;
 
         trees.Add(data);

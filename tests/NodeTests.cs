@@ -82,7 +82,7 @@ public class NodeTests
         Assert.Equal(new[] { (0f, 200f), (100f, 100f) }, Nodes());
 
         // A restart clears the run's static state; the saved files stay.
-        typeof(SaveToFile).GetField("numOfTrees", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+        typeof(SaveToFile).GetField("numOfNodes", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         Play.Open(2, Play.Dir);
         Play.Add(0, -100, 0, "Node(Clone)");
         Play.Do("key R");
